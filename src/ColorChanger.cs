@@ -14,13 +14,12 @@ public class ColorChanger : BaseClass
 		else
 			c = ColorManager.instance.colors.color2;
 			
-		// keepAlpha copies the sprite's alpha only after the sprite has been set, so it applies
-		// just to the material, text and camera below.
+		// keepAlpha keeps the sprite's own alpha, which the material and camera below take too.
 		if (sc != null)
 		{
-			sc.color = c;
 			if (keepAlpha)
 				c.a = sc.color.a;
+			sc.color = c;
 		}
 		
 		if (mat != null)
