@@ -18,13 +18,13 @@ public class Program
 		int score = 0;
 		for (int f = 0; f < 3600 && !Game.instance.gameOver; f++)
 		{
-			// Every 40 frames a finger rests 5 frames in a bottom quarter, the left one, then the right one.
+			// Every 40 frames a finger taps a bottom quarter, left then right.
 			Input.touches = f%40 < 5 ? new[] { new Touch { position = new Vector2(f%80 < 40 ? 100 : 540, 100) } } : new Touch[0];
 			Engine.Frame();
 			if (Game.instance.score != score)
 				Console.WriteLine("Score: " + (score = Game.instance.score));
 		}
-		Console.WriteLine("Crash: the " + (UnityEngine.Object.FindObjectsOfType<Level>()[0].player.dead ? "left" : "right") + " car");
+		Console.WriteLine("Crash: game over");
 		Frames(60);
 		Console.WriteLine("Screen: " + Shown());
 		Game.instance.Play();
@@ -33,69 +33,69 @@ public class Program
 		Engine.Pause(true);
 		Console.WriteLine("App left the screen; pause menu shown: " + MenuManager.instance.pauseMenu.gc.activeSelf);
 	}
-	
+
 	public static void Frames (int n)
 	{
 		for (int i = 0; i < n; i++)
 			Engine.Frame();
 	}
-	
+
 	public static string Shown ()
 	{
 		return MenuManager.instance.screens.First(s => s.activeSelf).name;
 	}
-	
+
 	// The game's scene, as Unity would load it.
 	public static void Scene ()
 	{
-		Camera cam = Make<Camera>("Camera", 0, 0);
+		Camera cam = Make<Camera>("Camera");
 		cam.orthographicSize = 9.6F;
 		cam.transform.position = new Vector3(0, 0, -10);
 		cam.gameObject.AddComponent<ColorChanger>();
-		Make<ColorManager>("Colors", 0, 0).schemes = new[] { Scheme(0.1F, 0.9F), Scheme(0.3F, 1), Scheme(0, 0.7F) };
-		Game game = Make<Game>("Game", 0, 0);
+		Make<ColorManager>("Colors").schemes = new[] { Scheme(0.1F), Scheme(0.3F), Scheme(0.5F) };
+		Game game = Make<Game>("Game");
 		game.levelsJson = new TextAsset { text = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "levels.json")) };
 		game.speedBeltMaterial = new Material();
 		game.scoreText = Anchored<TextMesh>("Score", Anchor.Position.TOP);
 		game.scoreText.gameObject.AddComponent<ColorChanger>().color1 = true;
 		game.pauseButton = Anchored<BaseClass>("Pause", Anchor.Position.TOP_RIGHT);
-		MenuManager menu = Make<MenuManager>("Menus", 0, 0);
+		MenuManager menu = Make<MenuManager>("Menus");
 		menu.screens = new[] { new GameObject("Menu"), new GameObject("Hud"), new GameObject("Results") };
 		menu.ShowScreen("Menu");
-		menu.pauseMenu = Make<PauseMenu>("Pause menu", 0, 0);
+		menu.pauseMenu = Make<PauseMenu>("Pause menu");
 		menu.pauseMenu.gc.SetActive(false);
 		menu.droidLeaderboard = "best";
-		menu.droidScoreAchievements = new[] { new MenuManager.ScoreAchievement { id = "zero", score = 0 }, new MenuManager.ScoreAchievement { id = "ten", score = 10 } };
+		menu.droidScoreAchievements = new[] { new MenuManager.ScoreAchievement { id = "zero" }, new MenuManager.ScoreAchievement { id = "ten", score = 10 } };
 		Track(-3.84F, true);
 		Track(3.84F, false);
-		Make<IOSFacebookLoader>("Facebook", 0, 0);
+		Make<IOSFacebookLoader>("Facebook");
 	}
-	
-	static T Make<T> (string name, float x, float y) where T : Component, new()
+
+	static T Make<T> (string name, float x = 0, float y = 0) where T : Component, new()
 	{
 		GameObject g = new GameObject(name);
 		g.transform.position = new Vector3(x, y, 0);
 		return g.AddComponent<T>();
 	}
-	
-	static ColorManager.ColorScheme Scheme (float dark, float light)
+
+	static ColorManager.ColorScheme Scheme (float hue)
 	{
-		return new ColorManager.ColorScheme { color1 = new Color(dark, dark/2, 0.2F), color2 = new Color(light, light, light/2 + 0.5F) };
+		return new ColorManager.ColorScheme { color1 = new Color(hue, 0.1F, 0.2F), color2 = new Color(1, 1 - hue, 0.8F) };
 	}
-	
+
 	static T Anchored<T> (string name, Anchor.Position position) where T : Component, new()
 	{
-		T c = Make<T>(name, 0, 0);
+		T c = Make<T>(name);
 		c.gameObject.AddComponent<Anchor>().position = position;
 		return c;
 	}
-	
+
 	// A track at x, its lanes at x -/+ 1.92, with its block pool and its car in the inner lane.
 	static void Track (float x, bool isLeft)
 	{
-		Level level = Make<Level>("Level", x, 0);
-		level.blockSpawner = Make<Spawner>("Blocks", x, 0);
-		Block block = Make<Block>("Block", x, 0);
+		Level level = Make<Level>("Level", x);
+		level.blockSpawner = Make<Spawner>("Blocks", x);
+		Block block = Make<Block>("Block", x);
 		level.blockSpawner.original = block;
 		block.gc.layer = 8;
 		block.gc.AddComponent<SpriteRenderer>();

@@ -11,7 +11,6 @@ namespace UnityEngine
 	public class Object
 	{
 		internal bool dead;
-		public virtual string name { get; set; }
 
 		// As in Unity, a destroyed object equals null.
 		public static bool operator == (Object a, Object b) { return a is null || a.dead ? b is null || b.dead : (object)a == b; }
@@ -29,8 +28,7 @@ namespace UnityEngine
 
 		public static T[] FindObjectsOfType<T> () { return Engine.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.comps).OfType<T>().ToArray(); }
 
-		// Copies the object with its children and components, and points every field of the copies that
-		// referred to a part of the original at the copy's part.
+		// Copies the object with its children and components, repointing fields at the copy's parts.
 		public static Object Instantiate (Object o)
 		{
 			Dictionary<object, object> map = new Dictionary<object, object>();
@@ -67,6 +65,7 @@ namespace UnityEngine
 
 	public sealed class GameObject : Object
 	{
+		public string name;
 		public int layer;
 		public bool activeSelf = true;
 		public Transform transform;
@@ -82,11 +81,7 @@ namespace UnityEngine
 
 		public bool activeInHierarchy { get { return activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
 
-		public void SetActive (bool value)
-		{
-			activeSelf = value;
-			Engine.Wake(this);
-		}
+		public void SetActive (bool value) { activeSelf = value; Engine.Wake(this); }
 
 		public T AddComponent<T> () where T : Component, new()
 		{
@@ -109,7 +104,7 @@ namespace UnityEngine
 	{
 		public GameObject gameObject { get; internal set; }
 		public Transform transform { get { return gameObject.transform; } }
-		public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
+		public string name { get { return gameObject.name; } }
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
 		public Collider2D collider2D { get { return GetComponent<Collider2D>(); } }
@@ -121,10 +116,10 @@ namespace UnityEngine
 	{
 		internal bool awake, on, started;
 
-		// Runs the coroutine to its first yield at once; Engine.Frame resumes it.
-		public void StartCoroutine (IEnumerator routine)
+		// Runs to the first yield at once; Engine.Frame resumes it.
+		public void StartCoroutine (IEnumerator steps)
 		{
-			Engine.Routine r = new Engine.Routine { owner = this, steps = routine };
+			Engine.Routine r = new Engine.Routine { owner = this, steps = steps };
 			Engine.routines.Add(r);
 			Engine.Step(r);
 		}
@@ -148,12 +143,7 @@ namespace UnityEngine
 		public Transform parent
 		{
 			get { return p; }
-			set
-			{
-				Vector3 world = position;
-				p = value;
-				position = world;
-			}
+			set { Vector3 world = position; p = value; position = world; }
 		}
 	}
 
@@ -200,7 +190,6 @@ namespace UnityEngine
 	public static class Application
 	{
 		public static int targetFrameRate, loadedLevel;
-
 		// At the end of the frame.
 		public static void LoadLevel (int n) { Engine.level = n; }
 	}
@@ -228,7 +217,7 @@ namespace UnityEngine
 	{
 		public float x, y;
 		public Vector2 (float x, float y) { this.x = x; this.y = y; }
-		public static Vector2 zero { get { return new Vector2(0, 0); } }
+		public static Vector2 zero;
 		public static Vector2 operator + (Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
 		public static implicit operator Vector3 (Vector2 v) { return new Vector3(v.x, v.y, 0); }
 		public static implicit operator Vector2 (Vector3 v) { return new Vector2(v.x, v.y); }
@@ -247,8 +236,7 @@ namespace UnityEngine
 	{
 		public float r, g, b, a;
 		public Color (float r, float g, float b, float a = 1) { this.r = r; this.g = g; this.b = b; this.a = a; }
-		public static Color black { get { return new Color(0, 0, 0); } }
-		public static Color white { get { return new Color(1, 1, 1); } }
+		public static Color black = new Color(0, 0, 0), white = new Color(1, 1, 1);
 		public static Color Lerp (Color x, Color y, float t) { return new Color(Mathf.Lerp(x.r, y.r, t), Mathf.Lerp(x.g, y.g, t), Mathf.Lerp(x.b, y.b, t), Mathf.Lerp(x.a, y.a, t)); }
 	}
 
@@ -264,16 +252,9 @@ namespace UnityEngine
 		static bool loading;
 		static HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
 
-		internal class Routine
-		{
-			public MonoBehaviour owner;
-			public IEnumerator steps;
-			public int frame;
-			public float at;
-		}
+		internal class Routine { public MonoBehaviour owner; public IEnumerator steps; public int frame; public float at; }
 
-		// Destroys what DontDestroyOnLoad does not keep and builds scene n; then Awake and OnEnable run
-		// for what it built, in the order made.
+		// Destroys what DontDestroyOnLoad does not keep, builds scene n, then wakes what it built in order.
 		public static void Load (int n)
 		{
 			foreach (GameObject g in objects.ToArray())
@@ -294,21 +275,19 @@ namespace UnityEngine
 			frame++;
 			Time.deltaTime = Time.timeScale/60F;
 			Time.time += Time.deltaTime;
-			foreach (MonoBehaviour b in Live())
-				if (b.on && !b.started)
-				{
-					b.started = true;
-					if (Send(b, "Start") is IEnumerator e)
-						b.StartCoroutine(e);
-				}
+			foreach (MonoBehaviour b in Live(false))
+			{
+				b.started = true;
+				if (Send(b, "Start") is IEnumerator e)
+					b.StartCoroutine(e);
+			}
 			Triggers();
 			Call("Update");
 			foreach (Routine r in routines.ToArray())
 				if (routines.Contains(r) && r.frame < frame && Time.time >= r.at)
 					Step(r);
 			Call("LateUpdate");
-			foreach (GameObject g in doomed)
-				Kill(g);
+			doomed.ForEach(Kill);
 			doomed.Clear();
 			int n = level;
 			level = -1;
@@ -322,8 +301,7 @@ namespace UnityEngine
 		// Clears every object, the time and the touches, for the tests.
 		public static void Reset ()
 		{
-			foreach (GameObject g in objects.ToArray())
-				Kill(g);
+			objects.ToList().ForEach(Kill);
 			doomed.Clear();
 			level = -1;
 			Time.time = 0;
@@ -332,8 +310,7 @@ namespace UnityEngine
 			Debug.logs.Clear();
 		}
 
-		// Sends Awake (once) and OnEnable to the behaviours of an object and its children that have become
-		// active, and ends the coroutines of those that are no longer active.
+		// Awake (once) and OnEnable for newly active behaviours; inactive ones lose their coroutines.
 		internal static void Wake (GameObject g)
 		{
 			if (loading)
@@ -383,15 +360,15 @@ namespace UnityEngine
 			routines.RemoveAll(r => r.owner.dead);
 		}
 
-		static List<MonoBehaviour> Live ()
+		static List<MonoBehaviour> Live (bool started)
 		{
-			return objects.SelectMany(g => g.comps).OfType<MonoBehaviour>().Where(b => b.on).ToList();
+			return objects.SelectMany(g => g.comps).OfType<MonoBehaviour>().Where(b => b.on && b.started == started).ToList();
 		}
 
 		static void Call (string message, params object[] args)
 		{
-			foreach (MonoBehaviour b in Live())
-				if (b.on && b.started)
+			foreach (MonoBehaviour b in Live(true))
+				if (b.on)
 					Send(b, message, args);
 		}
 
@@ -404,19 +381,17 @@ namespace UnityEngine
 			return m?.Invoke(b, BindingFlags.DoNotWrapExceptions, null, args, null);
 		}
 
-		// Boxes are BoxCollider2D size times localScale, centred on the position; each object gets
-		// OnTriggerEnter2D when two boxes begin to overlap.
+		// OnTriggerEnter2D to both objects when their boxes (size times localScale) begin to overlap.
 		static void Triggers ()
 		{
 			BoxCollider2D[] boxes = Object.FindObjectsOfType<BoxCollider2D>();
 			HashSet<(Collider2D, Collider2D)> now = new HashSet<(Collider2D, Collider2D)>();
-			for (int i = 0; i < boxes.Length; i++)
-				for (int j = i + 1; j < boxes.Length; j++)
-					if (Overlap(boxes[i], boxes[j]) && now.Add((boxes[i], boxes[j])) && !touching.Contains((boxes[i], boxes[j])))
-						foreach ((Collider2D to, Collider2D other) in new[] { (boxes[i], boxes[j]), (boxes[j], boxes[i]) })
-							foreach (MonoBehaviour b in to.gameObject.comps.OfType<MonoBehaviour>().ToArray())
-								if (b.on)
-									Send(b, "OnTriggerEnter2D", other);
+			foreach (BoxCollider2D a in boxes)
+				foreach (BoxCollider2D b in boxes)
+					if (a != b && Overlap(a, b) && now.Add((a, b)) && !touching.Contains((a, b)))
+						foreach (MonoBehaviour script in a.gameObject.comps.OfType<MonoBehaviour>().ToArray())
+							if (script.on)
+								Send(script, "OnTriggerEnter2D", b);
 			touching = now;
 		}
 
