@@ -56,9 +56,11 @@ public class Program
 		Game game = Make<Game>("Game");
 		game.levelsJson = new TextAsset { text = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "levels.json")) };
 		game.speedBeltMaterial = new Material();
-		game.scoreText = Anchored<TextMesh>("Score", Anchor.Position.TOP);
+		game.scoreText = Make<TextMesh>("Score");
+		game.scoreText.gameObject.AddComponent<Anchor>().position = Anchor.Position.TOP;
 		game.scoreText.gameObject.AddComponent<ColorChanger>().color1 = true;
-		game.pauseButton = Anchored<BaseClass>("Pause", Anchor.Position.TOP_RIGHT);
+		game.pauseButton = Make<BaseClass>("Pause");
+		game.pauseButton.gc.AddComponent<Anchor>().position = Anchor.Position.TOP_RIGHT;
 		MenuManager menu = Make<MenuManager>("Menus");
 		menu.screens = new[] { new GameObject("Menu"), new GameObject("Hud"), new GameObject("Results") };
 		menu.ShowScreen("Menu");
@@ -81,13 +83,6 @@ public class Program
 	static ColorManager.ColorScheme Scheme (float hue)
 	{
 		return new ColorManager.ColorScheme { color1 = new Color(hue, 0.1F, 0.2F), color2 = new Color(1, 1 - hue, 0.8F) };
-	}
-
-	static T Anchored<T> (string name, Anchor.Position position) where T : Component, new()
-	{
-		T c = Make<T>(name);
-		c.gameObject.AddComponent<Anchor>().position = position;
-		return c;
 	}
 
 	// A track at x, its lanes at x -/+ 1.92, with its block pool and its car in the inner lane.
