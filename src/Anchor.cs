@@ -71,7 +71,7 @@ public class Anchor : BaseClass
 				screenPos.x = Screen.width/2f;
 				
 		// Offset is in screen pixels; only x and y are used, and the z passed in also drops to 0.
-		Vector3 worldPos = cam.ScreenToWorldPoint((Vector3)(screenPos+(Vector2)offset));
+		Vector3 worldPos = cam.ScreenToWorldPoint(screenPos+(Vector2)offset);
 		
 		// Keeps the object's own depth.
 		worldPos.z = tc.position.z;
