@@ -21,7 +21,7 @@ public class Game : BaseClass
 	public static List<List<List<int>>> parts = new List<List<List<int>>>();
 	public static List<List<List<int>>> partsUse = new List<List<List<int>>>();
 	
-	public UnityEngine.TextAsset levelsJson;
+	public TextAsset levelsJson;
 	
 	
 	public Material speedBeltMaterial;
@@ -54,7 +54,7 @@ public class Game : BaseClass
 			QualitySettings.antiAliasing = 0;
 			firstTime = false;
 			
-			List<object> o = (List<object>)MiniJSON.Json.Deserialize(this.levelsJson.text);
+			List<object> o = (List<object>)MiniJSON.Json.Deserialize(levelsJson.text);
 			for (int i=0; i<o.Count; i++)
 			{
 				List<object> j = (List<object>)o[i];
@@ -147,7 +147,7 @@ public class Game : BaseClass
 		// appears.
 		yield return new WaitForSeconds(0.8F);
 		
-		Everyplay.SetMetadata("score", this._score);
+		Everyplay.SetMetadata("score", _score);
 		Everyplay.StopRecording();
 		
 		MenuManager.instance.ShowScreen("Results");
