@@ -57,14 +57,14 @@ public class Game : BaseClass
 			List<object> o = (List<object>)MiniJSON.Json.Deserialize(levelsJson.text);
 			for (int i=0; i<o.Count; i++)
 			{
-				List<object> j = (List<object>)o[i];
+				List<object> part = (List<object>)o[i];
 				parts.Add( new List<List<int>>() );
-				for (int k=0; k<j.Count; k++)
+				for (int k=0; k<part.Count; k++)
 				{
-					List<object> l = (List<object>)j[k];
+					List<object> row = (List<object>)part[k];
 					parts[i].Add( new List<int>() );
-					for (int m=0; m<l.Count; m++)
-						parts[i][k].Add( (int)((long)l[m]) );
+					for (int m=0; m<row.Count; m++)
+						parts[i][k].Add( (int)((long)row[m]) );
 				}
 			}
 			
