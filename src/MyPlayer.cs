@@ -66,7 +66,7 @@ public class MyPlayer : BaseClass
 						tap.gc.SetActive(false);
 					}
 					
-					// Switches between the inner lane at 1.92 and the outer lane at 5.76.
+					// Switches between the inner lane at -1.92 and the outer lane at -5.76.
 					if (target == -1.92F) target = -5.76F;
 					else target = -1.92F;
 				}
